@@ -58,7 +58,7 @@ namespace UnityEngine
 
         private static void Call(Component component, string methodName)
         {
-            MethodInfo method = component.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new System.Type[0], null);
+            MethodInfo method = component.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             if (method != null)
             {
                 method.Invoke(component, null);
