@@ -495,7 +495,7 @@ namespace Fidelity.Localization
 
      
         
-        [Obsolete("GetLanguage is deprecated, use GetResourceLocale instead.")]
+        [Obsolete("GetLanguage is deprecated, use GetCurrentLocale instead.")]
         public string GetLanguage() {
             return GetCurrentLocale();
         }
